@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class NoiseScaler : MonoBehaviour
+{
+    public Camera targetCamera; // Reference to the camera
+    public Transform parentObject; // Parent object (scaling factor)
+    public Transform childObject; // Child object to scale
+
+    private void Update()
+    {
+        // Copy the scale of the parent object to the child object
+        childObject.localScale = new Vector3(parentObject.localScale.x, parentObject.localScale.y, parentObject.localScale.z);
+    }
+}
