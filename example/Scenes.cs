@@ -169,9 +169,9 @@ public static class Scenes
                         break;
                     case '#':
                     case '|':
-                        var wall = new GameObject("Wall") { tag = "Obstacle", layer = obstacle };
-                        wall.transform.position = at;
-                        wall.AddComponent<BoxCollider2D>();
+                        var wall = Box("Wall", at).gameObject;
+                        wall.tag = "Obstacle";
+                        wall.layer = obstacle;
                         if (map[row][column] == '|')
                         {
                             wall.SetActive(false);
@@ -233,12 +233,18 @@ public static class Scenes
 
     static Animator Anim(string name) => new GameObject(name).AddComponent<Animator>();
 
+    static BoxCollider2D Box(string name, Vector3 at)
+    {
+        var obj = new GameObject(name);
+        obj.transform.position = at;
+        return obj.AddComponent<BoxCollider2D>();
+    }
+
     static GameObject Trigger(string name, Vector3 at)
     {
-        var trigger = new GameObject(name);
-        trigger.transform.position = at;
-        trigger.AddComponent<BoxCollider2D>().isTrigger = true;
-        return trigger;
+        var box = Box(name, at);
+        box.isTrigger = true;
+        return box.gameObject;
     }
 
     /// <summary>A sound prefab: it plays when it enters the scene and removes itself when it ends.</summary>
