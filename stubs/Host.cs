@@ -135,10 +135,15 @@ namespace UnityEngine
 
         static void Tell((BoxCollider2D a, BoxCollider2D b) pair, string message)
         {
-            foreach (var behaviour in pair.a.gameObject.components.OfType<MonoBehaviour>().ToArray())
-                Send(behaviour, message, pair.b);
-            foreach (var behaviour in pair.b.gameObject.components.OfType<MonoBehaviour>().ToArray())
-                Send(behaviour, message, pair.a);
+            SendAll(pair.a.gameObject, message, pair.b);
+            SendAll(pair.b.gameObject, message, pair.a);
+        }
+
+        /// <summary>Sends the message to each behaviour of the object.</summary>
+        internal static void SendAll(GameObject obj, string method, params object[] args)
+        {
+            foreach (var behaviour in obj.components.OfType<MonoBehaviour>().ToArray())
+                Send(behaviour, method, args);
         }
 
         static void Remove(GameObject gone)

@@ -101,11 +101,7 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
         /// <summary>Calls the named method, private ones too, on each behaviour of this object.</summary>
-        public void SendMessage(string methodName)
-        {
-            foreach (var behaviour in components.OfType<MonoBehaviour>().ToArray())
-                Host.Send(behaviour, methodName);
-        }
+        public void SendMessage(string methodName) => Host.SendAll(this, methodName);
 
         public static GameObject Find(string name) => Host.objects.FirstOrDefault(obj => obj.name == name && obj.activeInHierarchy);
 
