@@ -296,7 +296,7 @@ public class Character : MonoBehaviour
  
         }
 
-        if (countX >= countXEnd && (Input.GetKeyDown(KeyCode.Space)) && isHoldingBarrier == false && isNearBarrier == true)
+        else if (countX >= countXEnd && (Input.GetKeyDown(KeyCode.Space)) && isHoldingBarrier == false && isNearBarrier == true)
         {
 
             sfxClickPlay = true;

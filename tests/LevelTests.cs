@@ -83,6 +83,10 @@ public class LevelTests
         Assert.True(Scenes.music.tied.isPlaying);
         Scenes.Wait(0.2f);
         Assert.False(Scenes.music.laid.isPlaying);
+        Play.Walk("space");
+        Assert.False(player.isHoldingBarrier);
+        Assert.True(player.EndBorderCollider.activeSelf);
+        Assert.False(player.EndTrigger.activeSelf);
     }
 
     [Fact]
