@@ -95,6 +95,7 @@ public class Fadeout : MonoBehaviour
     { 
         SetStartOpacity();
         fadeOutTime = startFadeOutTime;
+        fadeIn = false;
         fadeOut = true;
     }
 
@@ -102,6 +103,7 @@ public class Fadeout : MonoBehaviour
     {
         SetStartOpacity();
         fadeOutTime = startFadeOutTime;
+        fadeOut = false;
         fadeIn = true;
     }
 

@@ -19,6 +19,8 @@ public class ComponentTests
         fade.whatToFadeOut = sprite;
         var faded = 0;
         fade.OnFadeOut.AddListener(() => faded++);
+        fade.FadeIn();
+        Host.Step(0.25f);
         fade.FadeOut();
         for (int i = 0; i < 4; i++)
             Host.Step(0.25f);
@@ -39,6 +41,8 @@ public class ComponentTests
         fade.whatToFadeOut = image;
         var shown = 0;
         fade.OnFadeIn.AddListener(() => shown++);
+        fade.FadeOut();
+        Host.Step(0.25f);
         fade.FadeIn();
         for (int i = 0; i < 5; i++)
             Host.Step(0.25f);
