@@ -27,20 +27,25 @@ public class MusicManager : MonoBehaviour
     }
 
     public void SwitchToLaid(){
+        // Clears the flags of an interrupted switch and stops its fade, so only this track fades in.
+        switchToTied = false;
+        switchToEnd = false;
         switchToLaid = true;
-        // Stops any running fade first. Flags from an interrupted switch stay set, and FadeTrack
-        // checks them in laid, tied, end order.
         StopAllCoroutines();
         StartCoroutine(FadeTrack());
     }
 
     public void SwitchToTied(){
+        switchToLaid = false;
+        switchToEnd = false;
         switchToTied = true;
         StopAllCoroutines();
         StartCoroutine(FadeTrack());
     }
 
     public void SwitchToEnd(){
+        switchToLaid = false;
+        switchToTied = false;
         switchToEnd = true;
         StopAllCoroutines();
         StartCoroutine(FadeTrack());

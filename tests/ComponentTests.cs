@@ -124,14 +124,14 @@ public class ComponentTests
     }
 
     [Fact]
-    public void AnInterruptedSwitchRestartsItsFadeBeforeTheNextOne()
+    public void AnInterruptedSwitchFadesStraightToTheNewTrack()
     {
         var music = Music();
         music.SwitchToLaid();
         Scenes.Wait(0.3f);
         music.SwitchToTied();
-        Scenes.Wait(0.5f);
-        Assert.Equal(0.5f, music.laid.volume, 3);
+        Scenes.Wait(0.3f);
+        Assert.Equal(0.3f, music.tied.volume, 3);
         Scenes.Wait(1);
         Assert.Equal(new[] { music.tied }, Playing(music));
         Assert.False(music.switchToLaid || music.switchToTied);
