@@ -196,7 +196,6 @@ public class Character : MonoBehaviour
 
                 timeEllapsed += Time.deltaTime;
 
-                float startAlpha = this.startAlpha;
                 float endAlpha = 1;
                 float value = timeEllapsed / timeToFade;
             

@@ -9,6 +9,6 @@ public class NoiseScaler : MonoBehaviour
     private void Update()
     {
         // Copy the scale of the parent object to the child object
-        childObject.localScale = new Vector3(parentObject.localScale.x, parentObject.localScale.y, parentObject.localScale.z);
+        childObject.localScale = parentObject.localScale;
     }
 }
